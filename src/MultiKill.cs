@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or behaviour.
+/// </summary>
+public class MultiKill : MonoBehaviour {
+}
