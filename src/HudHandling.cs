@@ -47,7 +47,14 @@ public class HudHandling : MonoBehaviour {
 
 	public void SetCurWeapon()
 	{
-
+		curWeapon = null;
+		foreach(StoreItem item in Store.GetStoreItems())
+		{
+			if(item.category == StoreItem.Category.Weapons && item.equipment && item.equipment.IsEquipped())
+			{
+				curWeapon = item.equipment;
+			}
+		}
 	}
 	void OnEnable(){
 		InvokeRepeating("randomShaking", 2, 10);
@@ -251,16 +258,25 @@ public class HudHandling : MonoBehaviour {
 	}
 
 	public void Try(){
-		
+		SetCurWeapon();
+		curTryItem.equipment.Equip(true);
+		bIsTrying = true;
+		UIMenuManager.GetInstance().PopTransitionMenu(UIMenuManager.TransitionType.Back);
+		PauseGameControl.UnpauseStatic();
+		EnableOtherUI(true);
 	}
 
 	public void CancelRecommend()
 	{
-
+		UIMenuManager.GetInstance().PopTransitionMenu(UIMenuManager.TransitionType.Back);
+		PauseGameControl.UnpauseStatic();
+		EnableOtherUI(true);
 	}
 	public void Recommend()
 	{
-
+		EnableOtherUI(true);
+		StoreMenu.LoadMenuAsyncStatic(UIMenuManager.GetInstance().GetMenu("StoreWeapons"), UIMenuManager.StackOptions.Pop, UIMenuManager.TransitionOptions.TransitionBoth);
+		JustStorePos();
 	}
 
 	private void JustStorePos()
