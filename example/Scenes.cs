@@ -68,7 +68,8 @@ public static class Scenes
 
 	static void BuildStore(string name, GameObject manager, StoreItem.Category category)
 	{
-		UIMenu menu = Menu(name, manager);
+		// Active at load, as StoreMenu needs its Awake before it is opened; the manager hides it at Start.
+		UIMenu menu = Menu(name, manager, true);
 		StoreMenu store = Add<StoreMenu>(menu.gameObject);
 		store.storeMenu = menu;
 		store.displayCategory = category;
@@ -131,7 +132,7 @@ public static class Scenes
 
 		GameObject manager = Make("Menus");
 		Add<UIMenuManager>(manager);
-		UIMenu pauseOnly = Menu("HUDPauseOnly", manager);
+		UIMenu pauseOnly = Menu("HUDPauseOnly", manager, true);
 		BuildHud(manager);
 		BuildTryDialog(manager);
 		BuildStore("StoreWeapons", manager, StoreItem.Category.Weapons);

@@ -45,6 +45,21 @@ public class UIMenuManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Once every menu has woken, hides those that are not the top of the stack.
+	/// </summary>
+	private void Start()
+	{
+		UIMenu top = menuStack.Count > 0 ? menuStack[menuStack.Count - 1] : null;
+		foreach (UIMenu menu in menus.Values)
+		{
+			if (menu != top)
+			{
+				menu.gameObject.SetActive(false);
+			}
+		}
+	}
+
 	public static UIMenuManager GetInstance()
 	{
 		return singleInstance;
