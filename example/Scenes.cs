@@ -156,7 +156,7 @@ public static class Scenes
 		Animation ride = Add<Animation>(chopper);
 		ride.clip = Clip("ChopperRide", 3.0f, "OnChopperDropOff", 2.0f);
 		ChopperDropOff dropOff = Add<ChopperDropOff>(chopper);
-		dropOff.chopperFlyAwayAnimation = Clip("ChopperFlyAway", 2.0f);
+		dropOff.chopperFlyAwayAnimation = Clip("ChopperFlyAway", 2.0f, "DisplayStoreNotification", 1.0f);
 		ride.AddClip(dropOff.chopperFlyAwayAnimation, "ChopperFlyAway");
 		Make("CameraAttachNode", chopper).transform.localPosition = new Vector3(0, 5, -3);
 		Make("HeroAttatchPoint", Make("Seat", chopper)).transform.localPosition = new Vector3(1, 4, 0);

@@ -26,6 +26,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void ChopperRideHandsControlToHeroThenFliesAwayAndCountsPlay()
 	{
+		PlayerPrefs.SetInt("Coins", 500);
 		Application.LoadLevel(4);
 		GameObject chopper = GameObject.Find("Chopper");
 		Transform model = GameObject.Find("HeroModel").transform, cam = GameObject.Find("CameraContainer").transform;
@@ -54,6 +55,7 @@ public class LevelTests : EngineTest
 		Assert.Equal(0, PersistantLevelDataManager.GetInstance().GetLevelPlaycount(4));
 
 		EngineLoop.Run(2.2f);
+		Assert.Equal("商店里有1件物品可以购买了!", InfoMessage.GetInstance().GetComponent<TextMesh>().text);
 		Assert.False(chopper.activeSelf);
 		Assert.Equal(1, PersistantLevelDataManager.GetInstance().GetLevelPlaycount(4));
 	}

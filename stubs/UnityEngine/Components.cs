@@ -43,7 +43,7 @@ namespace UnityEngine
 			set { sharedMaterial = value; }
 		}
 
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public virtual Bounds bounds { get { return new Bounds(Vector3.zero); } }
 
 		internal override void CopyInto(Component copy, Dictionary<Object, Object> map)
 		{
@@ -64,7 +64,7 @@ namespace UnityEngine
 				if (text == null) return base.bounds;
 				int longest = 0;
 				foreach (string line in (text.text ?? "").Split('\n')) longest = Math.Max(longest, line.Length);
-				return new Bounds(transform.position, new Vector3(text.characterSize * longest, text.characterSize, 0));
+				return new Bounds(new Vector3(text.characterSize * longest, text.characterSize, 0));
 			}
 		}
 	}
@@ -90,7 +90,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class Collider : Component

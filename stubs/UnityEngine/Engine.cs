@@ -180,8 +180,8 @@ namespace UnityEngine
 
 		internal static void DestroyObject(GameObject go)
 		{
-			foreach (Transform child in go.transform.children.ToArray()) DestroyObject(child.gameObject);
 			foreach (Component c in go.components.ToArray()) DestroyComponent(c);
+			foreach (Transform child in go.transform.children.ToArray()) DestroyObject(child.gameObject);
 			go.transform.AttachTo(null);
 			go.destroyed = true;
 			objects.Remove(go);
@@ -294,15 +294,11 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
-	public struct Touch
-	{
-		public int fingerId;
-	}
+	public struct Touch { }
 
 	public static class Input
 	{
 		/// <summary>This frame's touches; the host sets them.</summary>
 		public static Touch[] touches { get; set; } = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -65,7 +64,8 @@ namespace UnityEngine
 			return n == 0 ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+		/// <summary>Normalised linear blend, the shortest way round: close enough to a slerp for the scripts.</summary>
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
 			t = Mathf.Clamp(t, 0f, 1f);
 			float sign = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -1 : 1;
@@ -73,16 +73,13 @@ namespace UnityEngine
 			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return n == 0 ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return Lerp(a, b, t); }
 	}
 
 	public struct Bounds
 	{
-		public Vector3 center;
 		public Vector3 size;
 
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Bounds(Vector3 size) { this.size = size; }
 	}
 
 	public struct LayerMask
@@ -101,7 +98,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Abs(float f) { return Math.Abs(f); }
 	}
 
 	public static class Random
