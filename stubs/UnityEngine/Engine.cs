@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the player loop (EngineLoop, the host's only entry), time, levels,
 // settings storage and logging.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -39,8 +38,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy) go.GetComponent<Animation>()?.Tick(Time.deltaTime);
 			Engine.CallAll("LateUpdate");
-			foreach (Object obj in Engine.destroyQueue.ToArray()) Object.DestroyImmediate(obj);
-			Engine.destroyQueue.Clear();
 		}
 
 		/// <summary>Steps frames of the given length until that much time has passed.</summary>
@@ -59,7 +56,6 @@ namespace UnityEngine
 			Engine.invokes.Clear();
 			Engine.coroutines.Clear();
 			Engine.nativeMessages.Clear();
-			Engine.destroyQueue.Clear();
 			Engine.levelTime = 0;
 			Time.timeScale = 1;
 			Application.loadedLevel = 0;
@@ -96,7 +92,6 @@ namespace UnityEngine
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Action> nativeMessages = new List<Action>();
-		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static double time;
 		internal static double levelTime;
 		internal static bool building;
@@ -161,7 +156,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object's hierarchy changed between inactive and active: Awake, OnEnable or OnDisable as Unity does.</summary>
-		internal static void Activate(GameObject root, bool wasActive)
+		internal static void Activate(GameObject root)
 		{
 			foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
 			{

@@ -46,7 +46,7 @@ namespace UnityEngine
 			if (activeSelfValue == value) return;
 			bool wasActive = activeInHierarchy;
 			activeSelfValue = value;
-			if (wasActive != activeInHierarchy) Engine.Activate(this, wasActive);
+			if (wasActive != activeInHierarchy) Engine.Activate(this);
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -152,7 +152,7 @@ namespace UnityEngine
 				AttachTo(value);
 				position = worldPosition;
 				rotation = worldRotation;
-				if (wasActive != gameObject.activeInHierarchy) Engine.Activate(gameObject, wasActive);
+				if (wasActive != gameObject.activeInHierarchy) Engine.Activate(gameObject);
 			}
 		}
 

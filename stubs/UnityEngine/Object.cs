@@ -43,7 +43,7 @@ namespace UnityEngine
 				if (pair.Key is Component c) c.CopyInto((Component)pair.Value, map);
 			copy.transform.localPosition = position;
 			copy.transform.localRotation = rotation;
-			Engine.Activate(copy, false);
+			Engine.Activate(copy);
 			if (original is Component) return map[original];
 			return copy;
 		}
@@ -63,8 +63,6 @@ namespace UnityEngine
 				CloneStructure(child.gameObject, copy.transform, map);
 			return copy;
 		}
-
-		public static void Destroy(Object obj) { Engine.destroyQueue.Add(obj); }
 
 		public static void DestroyImmediate(Object obj)
 		{
