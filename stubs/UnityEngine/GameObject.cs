@@ -14,13 +14,11 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
