@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-
 		public GameObject(string name)
 		{
 			this.name = name;
