@@ -81,6 +81,14 @@ public static class Store
 		AddItem("armor_upgrade", Items, Owned, 1, false, 1, 4000, "", 0, 0, "防弹衣升级", "永久提高你的防护能力。");
 
 		storeItems = storeObject.GetComponentsInChildren<StoreItem>();
+		StoreDataLoaded();
+	}
+
+	/// <summary>
+	/// Tells every built store menu to refresh: once the catalogue is built, and after a paid purchase.
+	/// </summary>
+	public static void StoreDataLoaded()
+	{
 		if (onStoreDataLoaded != null)
 		{
 			onStoreDataLoaded();

@@ -130,6 +130,7 @@ public class StoreItem : MonoBehaviour
 				if (code > 0)
 				{
 					PurchaseSuccessful(purchaseQuantity);
+					Store.StoreDataLoaded();
 				}
 			});
 		}

@@ -191,6 +191,7 @@ public class StartAndStoreTests : EngineTest
 		Assert.Equal(500, Wallet.GetCoins());
 		EngineLoop.Step(0.1f);
 		Assert.Equal(5500, Wallet.GetCoins());
+		Assert.Equal("r5500", Find<StoreMenu>("StoreCoins").coinsDisplay.text);
 	}
 
 	private static Texture Badge(StoreMenuItem item)

@@ -92,10 +92,7 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; }
 	}
 
-	public class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 
 	public class Rigidbody : Component { }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -97,7 +96,6 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 	}
 
 	public static class Random
@@ -116,6 +114,5 @@ namespace UnityEngine
 		/// <summary>min included, max excluded (min when the range is empty).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 
-		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}
 }
