@@ -162,7 +162,7 @@ namespace UnityEngine
 			{
 				if (!mb.gameObject.activeInHierarchy)
 				{
-					foreach (Coroutine co in coroutines) if (co.owner == (object)mb) co.done = true;
+					mb.StopAllCoroutines();
 				}
 				else if (!mb.awoken)
 				{
@@ -190,8 +190,8 @@ namespace UnityEngine
 				if (mb.enableCalled) { mb.enableCalled = false; CallLifecycle(mb, "OnDisable"); }
 				if (mb.awoken) CallLifecycle(mb, "OnDestroy");
 				behaviours.Remove(mb);
-				invokes.RemoveAll(i => i.owner == (object)mb);
-				foreach (Coroutine co in coroutines) if (co.owner == (object)mb) co.done = true;
+				mb.CancelInvoke();
+				mb.StopAllCoroutines();
 			}
 			c.destroyed = true;
 			c.gameObject.components.Remove(c);

@@ -113,6 +113,5 @@ namespace UnityEngine
 
 		/// <summary>min included, max excluded (min when the range is empty).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
-
 	}
 }
