@@ -37,11 +37,14 @@ public class CharlieZone : MonoBehaviour
 		{
 			charlieSets.AddRange(Sets);
             //Sort based on name then random far fewer iterations, could do an in order call the ones with the same name are random, but better not to have unnecessary sorts
+            Dictionary<CharlieSet, float> randomKeys = new Dictionary<CharlieSet, float>();
+            foreach (CharlieSet set in Sets)
+                randomKeys[set] = UnityEngine.Random.value;
             charlieSets.Sort((CharlieSet set1, CharlieSet set2) => 
             {
                 int ret = set1.name.CompareTo(set2.name);
                 if (ret == 0 && set1 != set2)
-                    return UnityEngine.Random.Range(-1,1);
+                    return randomKeys[set1].CompareTo(randomKeys[set2]);
                 return ret;
             }
             );

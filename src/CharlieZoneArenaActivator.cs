@@ -40,12 +40,18 @@ public class CharlieZoneArenaActivator : MonoBehaviour
             displayAcitonMessage = false;
         }
 
-        Invoke("SpawnNewSet", delay);
+        // A set left unfinished when the player went out resumes; otherwise a new one spawns.
+        if (currentSet != null && !currentSet.IsComplete())
+            currentSet.Spawn(triggerCollider);
+        else
+            Invoke("SpawnNewSet", delay);
 
     }
 
     public void OnTriggerExit(Collider otherCollider)
     {
+        // A spawn still waiting on the message delay is cancelled, so leaving early spawns nothing.
+        CancelInvoke("SpawnNewSet");
         Deactivate();
     }
 
@@ -109,8 +115,10 @@ public class CharlieZoneArenaActivator : MonoBehaviour
 
     public void KillAllCharlieAndDeactivate()
     {
-        // Set first so that Update and OnTriggerEnter stop spawning.
+        // Set first so that Update and OnTriggerEnter stop spawning, and a spawn still waiting on
+        // the message delay is cancelled.
         killedAll = true;
+        CancelInvoke("SpawnNewSet");
 
         if(currentSet != null)
         {

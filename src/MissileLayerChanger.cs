@@ -32,7 +32,7 @@ public class MissileLayerChanger : MonoBehaviour
 		changeToLayerIndex = LayerMaskUtility.MaskToIndcies(changeToLayer)[0];
 
         // Grab the default layer
-		defaultLayer = gameObject.layer;
+		defaultLayer = (layerChangeObject != null ? layerChangeObject : gameObject).layer;
 
         // Check to see if a specific object has been assigned.
         if (layerChangeObject == null)
@@ -41,8 +41,8 @@ public class MissileLayerChanger : MonoBehaviour
         }
 	}
 	
-    // Called on first update frame
-	void Start()
+    // Called each time it is enabled, so a pooled missile changes layer again when reused
+	void OnEnable()
 	{
         // Invoke the layer change
 		Invoke("ChangeLayer", changeAfterTime);

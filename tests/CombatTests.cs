@@ -101,7 +101,25 @@ public class CombatTests : EngineTest
 		Assert.True(Hidden("Set A"));
 		InfoMessage.GetInstance().ForceHideMessage();
 		arena.SendMessage("OnTriggerEnter", player);
-		Assert.Equal("", message.text);
+		Assert.Equal("action", message.text);
+		EngineLoop.Run(2.1f);
+		Assert.True(Active("Set A"));
+	}
+
+	[Fact]
+	public void ArenaLeftOrKilledBeforeSpawnDelaySpawnsNoSet()
+	{
+		CharlieZoneArenaActivator arena = LoadArena(a => { });
+		Collider player = Find<Collider>("Player");
+		arena.SendMessage("OnTriggerEnter", player);
+		EngineLoop.Run(1f);
+		arena.SendMessage("OnTriggerExit", player);
+		EngineLoop.Run(4f);
+		Assert.True(Hidden("Set A", "Set B"));
+		arena.SendMessage("OnTriggerEnter", player);
+		arena.KillAllCharlieAndDeactivate();
+		EngineLoop.Run(3f);
+		Assert.True(Hidden("Set A", "Set B"));
 	}
 
 	[Fact]
@@ -365,11 +383,14 @@ public class CombatTests : EngineTest
 			Scenes.Add<MissileLayerChanger>(missile).changeToLayer = 1 << 9;
 		};
 		Application.LoadLevel(5);
-		EngineLoop.Run(0.3f);
+		EngineLoop.Run(0.2f);
 		Assert.Equal(3, missile.layer);
 		EngineLoop.Run(0.2f);
 		Assert.Equal(9, missile.layer);
 		missile.SetActive(false);
 		Assert.Equal(3, missile.layer);
+		missile.SetActive(true);
+		EngineLoop.Run(0.5f);
+		Assert.Equal(9, missile.layer);
 	}
 }
