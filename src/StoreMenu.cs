@@ -429,7 +429,9 @@ public class StoreMenu : MonoBehaviour
 
         initialised = false;
 		
-		// Assumes storeItemsList exists, meaning initialisation has run at least once.
+		// Nothing to free when the store was never built or its fetch returned no items.
+		if (storeItemsList == null)
+			return;
 		for (int i = 0; i < storeItemsList.Count; i++)
         {
             // Unparented first so that child lookups made later in the same frame no longer find

@@ -312,8 +312,9 @@ public class StoreMenuItem : MonoBehaviour
         {            
             costText.renderer.enabled = true;
             
-            // Unmet prerequisites grey out both the cost and the heading and block interaction.
-            if (!prerequisitesMet)
+            // Unmet prerequisites or too few coins grey out both the cost and the heading and block
+            // interaction.
+            if (!prerequisitesMet || storeItem.GetCost() > totalCoins)
             {
                 costText.text =  storeItem.GetCostText();
                 costText.renderer.sharedMaterial = cantAffordMaterial;
@@ -457,7 +458,10 @@ public class StoreMenuItem : MonoBehaviour
             SetConfirmRenderers(true);
 
             // Hide the existing confirmation menu if a new one is being shown
-            HideCurrentConfirm();
+            if (currentConfirmItem != this)
+            {
+                HideCurrentConfirm();
+            }
 
             currentConfirmItem = this;
         }
