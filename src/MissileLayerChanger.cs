@@ -31,14 +31,14 @@ public class MissileLayerChanger : MonoBehaviour
         // Grab the layer index number
 		changeToLayerIndex = LayerMaskUtility.MaskToIndcies(changeToLayer)[0];
 
-        // Grab the default layer
-		defaultLayer = (layerChangeObject != null ? layerChangeObject : gameObject).layer;
-
         // Check to see if a specific object has been assigned.
         if (layerChangeObject == null)
         {
             layerChangeObject = gameObject;
         }
+
+        // Grab the default layer
+		defaultLayer = layerChangeObject.layer;
 	}
 	
     // Called each time it is enabled, so a pooled missile changes layer again when reused
