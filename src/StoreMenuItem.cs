@@ -156,7 +156,7 @@ public class StoreMenuItem : MonoBehaviour
 		
 		// A multi-pack consumable shows its count, e.g. quantity 5 gives the heading "5 X "
 		// followed by the title.
-		if(storeItem.purchaseType == global::StoreItem.PurchaseType.Consumable && storeItem.purchaseQuantity > 1)
+		if(storeItem.purchaseType == StoreItem.PurchaseType.Consumable && storeItem.purchaseQuantity > 1)
 		{
 			heading.text = storeItem.purchaseQuantity.ToString() + " X " + storeItem.displayTitle;
 		}
@@ -169,7 +169,7 @@ public class StoreMenuItem : MonoBehaviour
 
         LoadIcon();
 
-		if( newStoreItem.category == global::StoreItem.Category.Coins )
+		if( newStoreItem.category == StoreItem.Category.Coins )
 		{
 			// Only these three coin packs show the promotion badge; coins_4 and coins_5 share the
 			// same texture.
@@ -434,7 +434,7 @@ public class StoreMenuItem : MonoBehaviour
 			}
 				
             // Selecting a weapon ends any weapon trial that is running.
-            if( storeItem.category == global::StoreItem.Category.Weapons && HudHandling.bIsTrying == true )
+            if( storeItem.category == StoreItem.Category.Weapons && HudHandling.bIsTrying == true )
             {
                 HudHandling.curWeapon = null;
                 HudHandling.iDemo = 0;
