@@ -225,9 +225,8 @@ public class StoreMenuItem : MonoBehaviour
         }
         else
         {
-		    // Unlike the rank-locked branch, this call passes frameCountThreshold as a fourth
-		    // argument.
-		    description.text = TextBoundsHelper.GetTextInBounds(description, storeItem.description, maxTextWidth, frameCountThreshold);
+		    // Unlike the rank-locked branch, the description is kept to two lines.
+		    description.text = TextBoundsHelper.GetTextInBounds(description, storeItem.description, maxTextWidth, 2);
 		}
     }
 
