@@ -94,8 +94,7 @@ public class HudHandling : MonoBehaviour {
 
 	private StoreItem GetRandomItem()
 	{
-		int nRnd = Random.Range(0,5);
-		return weaponPoolStoreItems[nRnd];
+		return weaponPoolStoreItems[Random.Range(0,5)];
 	}
 
 	private int GetRandomIndex()

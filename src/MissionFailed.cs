@@ -8,9 +8,7 @@ public class MissionFailed : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{	
-		FailReasons failedReason = UIMenuManager.failedReason;
-
-		switch(failedReason)
+		switch(UIMenuManager.failedReason)
 		{
 		case FailReasons.KilledHostage:
 		{
