@@ -70,14 +70,14 @@ public class CharlieZoneArenaActivator : MonoBehaviour
         if (randomTriggerList.Count > 0 && UnityEngine.Random.value < 0.07f)
         {
             // Range with int bounds excludes the max, so for Count 3 the index is 0, 1 or 2.
-            int randomGenerator = Mathf.Clamp(UnityEngine.Random.Range(0, randomTriggerList.Count), 0, randomTriggerList.Count - 1);
-            randomTriggerList[randomGenerator].Trigger();                         
-            randomTriggerList.RemoveAt(randomGenerator);
+            int triggerIndex = Mathf.Clamp(UnityEngine.Random.Range(0, randomTriggerList.Count), 0, randomTriggerList.Count - 1);
+            randomTriggerList[triggerIndex].Trigger();                         
+            randomTriggerList.RemoveAt(triggerIndex);
         }
 
         if (spawnZoneSetsList.Count == 0)
         {
-            Debug.LogWarning("CharlieZoneArenaActivator.SpawnNewZone(): No more zones to spawn.");
+            Debug.LogWarning("CharlieZoneArenaActivator.SpawnNewSet(): No more zones to spawn.");
             // A null currentSet stops Update from spawning any more sets.
             currentSet = null;
             return;
@@ -89,7 +89,7 @@ public class CharlieZoneArenaActivator : MonoBehaviour
 
         if (currentSet == null)
         {
-            Debug.LogError("CharlieZoneArenaActivator.SpawnNewZone(): No more zones to spawn.");
+            Debug.LogError("CharlieZoneArenaActivator.SpawnNewSet(): No more zones to spawn.");
             return;
         }
 
