@@ -4,7 +4,7 @@ using UnityEngine;
 // EngineLoop steps them. What the game logs is printed as it happens; "Host:" lines are the host's.
 EngineLoop.SceneBuilder = Scenes.Build;
 
-foreach (int market in new[] { nativeJNI.MARKET_TELECOM, nativeJNI.MARKET_CM, nativeJNI.MARKET_UMENT })
+foreach (int market in new[] { nativeJNI.MARKET_TELECOM, nativeJNI.MARKET_CM, nativeJNI.MARKET_UMENG })
 {
 	UnityPlayerNativeActivity.currentActivity.operation = market;
 	Application.LoadLevel(0);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 public class nativeJNI : MonoBehaviour {
-	public const int MARKET_UMENT = 0;
+	public const int MARKET_UMENG = 0;
 	public const int MARKET_CM = 1;
 	public const int MARKET_TELECOM = 2;
 	public const int CMWAP_PLATFORM_ID = 1;
@@ -49,12 +49,12 @@ public class nativeJNI : MonoBehaviour {
 		print("nativeJNI:moreGame->end.");
 	}
 	
-	public string GetUmentAppKey(){
-		print("nativeJNI:GetUmentAppKey->start.");
+	public string GetUmengAppKey(){
+		print("nativeJNI:GetUmengAppKey->start.");
 		AndroidJavaClass jc = new AndroidJavaClass("com.jalnetix.majormayhem.UnityPlayerNativeActivity");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		string strKey = jo.Call<string>("getUMengAPPKey");
-		print("nativeJNI:GetUmentAppKey->end.");
+		print("nativeJNI:GetUmengAppKey->end.");
 		return strKey;
 	}
 	
@@ -67,12 +67,12 @@ public class nativeJNI : MonoBehaviour {
 		return strVersion;
 	}
 	
-	public string GetUmentChannelId(){
-		print("nativeJNI:GetUmentChannelId->start.");
+	public string GetUmengChannelId(){
+		print("nativeJNI:GetUmengChannelId->start.");
 		AndroidJavaClass jc = new AndroidJavaClass("com.jalnetix.majormayhem.UnityPlayerNativeActivity");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		string strChannelID = jo.Call<string>("getUMengChannelID");
-		print("nativeJNI:GetUmentChannelId->end:"+strChannelID);
+		print("nativeJNI:GetUmengChannelId->end:"+strChannelID);
 		return strChannelID;
 	}
 	

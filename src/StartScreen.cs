@@ -82,7 +82,7 @@ public class StartScreen : MonoBehaviour
 				}
 			}
 	  	}
-	 	else if( nMarketId == nativeJNI.MARKET_UMENT)
+	 	else if( nMarketId == nativeJNI.MARKET_UMENG)
 	  	{
 			if (nPlatformId == nativeJNI.CMWAP_PLATFORM_ID)
 			{

@@ -20,7 +20,7 @@ public class StartAndStoreTests : EngineTest
 	public void StartScreenButtonsFollowMarketAndFirstTransitionLoadsBriefing()
 	{
 		StartScreen screen = null;
-		foreach (var (market, platform, shown) in new[] { (nativeJNI.MARKET_TELECOM, 1, true), (nativeJNI.MARKET_CM, 2, false), (nativeJNI.MARKET_UMENT, 0, false) })
+		foreach (var (market, platform, shown) in new[] { (nativeJNI.MARKET_TELECOM, 1, true), (nativeJNI.MARKET_CM, 2, false), (nativeJNI.MARKET_UMENG, 0, false) })
 		{
 			Activity.operation = market;
 			Activity.platformID = platform;
@@ -64,7 +64,7 @@ public class StartAndStoreTests : EngineTest
 		Activity.umengAppKey = "key";
 		Activity.umengChannelID = "chan";
 		Activity.musicStatus = 1;
-		Assert.Equal(("2.1", "key", "chan", false), (jni.GetVersion(), jni.GetUmentAppKey(), jni.GetUmentChannelId(), jni.isMuteSound()));
+		Assert.Equal(("2.1", "key", "chan", false), (jni.GetVersion(), jni.GetUmengAppKey(), jni.GetUmengChannelId(), jni.isMuteSound()));
 		Activity.musicStatus = 0;
 		Assert.True(jni.isMuteSound());
 
