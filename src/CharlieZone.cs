@@ -15,7 +15,7 @@ public class CharlieZone : MonoBehaviour
     private List<CharlieSet> charlieSets = new List<CharlieSet>();
 	
 	private int currentSet;
-	private bool displayAcitonMessage = true;
+	private bool displayActionMessage = true;
 	
 	private PlayerMovement heroMovement;
 	
@@ -90,7 +90,7 @@ public class CharlieZone : MonoBehaviour
         if (charlieSets.Count > 0)
         {
             float delay = 0.0f;
-            if (displayAcitonMessage && actionMessage != string.Empty)
+            if (displayActionMessage && actionMessage != string.Empty)
             {
                 delay = infoMessage.Display(actionMessage, true, additionalMessageTime, true);
             }

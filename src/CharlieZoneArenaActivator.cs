@@ -19,7 +19,7 @@ public class CharlieZoneArenaActivator : MonoBehaviour
     private CharlieZoneSet currentSet;
     private Collider triggerCollider;
     private InfoMessage infoMessage;
-    private bool displayAcitonMessage = true;
+    private bool displayActionMessage = true;
 
     public float additionalMessageTime;
     private bool killedAll = false;
@@ -33,11 +33,11 @@ public class CharlieZoneArenaActivator : MonoBehaviour
         triggerCollider = otherCollider;
 
         float delay = 0.0f;
-        if (displayAcitonMessage && actionMessage != string.Empty)
+        if (displayActionMessage && actionMessage != string.Empty)
         {
             delay = infoMessage.Display(actionMessage, true, additionalMessageTime, true);
             // The message shows only on first entry. Later entries spawn with no delay.
-            displayAcitonMessage = false;
+            displayActionMessage = false;
         }
 
         // A set left unfinished when the player went out resumes; otherwise a new one spawns.

@@ -149,10 +149,10 @@ public class HudHandling : MonoBehaviour {
 			UIMenu newMenu=UIMenuManager.GetInstance().GetMenu("weaponTryNewDlg");
 			if(newMenu)
 			{
-				WeaponTryRecHandler weaponRecHander=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
-				if(weaponRecHander)
+				WeaponTryRecHandler weaponRecHandler=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
+				if(weaponRecHandler)
 				{
-					weaponRecHander.InitAllData(nOldType,1,0,curTryItem,this);
+					weaponRecHandler.InitAllData(nOldType,1,0,curTryItem,this);
 					InfoMessage.GetInstance().Hide();
 				}
 			}
@@ -207,10 +207,10 @@ public class HudHandling : MonoBehaviour {
 				UIMenu newMenu=UIMenuManager.GetInstance().GetMenu("weaponTryNewDlg");
 				if(newMenu)
 				{
-					WeaponTryRecHandler weaponRecHander=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
-					if(weaponRecHander)
+					WeaponTryRecHandler weaponRecHandler=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
+					if(weaponRecHandler)
 					{
-						weaponRecHander.InitAllData(0,1,nNewIndex,curTryItem,this);
+						weaponRecHandler.InitAllData(0,1,nNewIndex,curTryItem,this);
 						InfoMessage.GetInstance().Hide();
 					
 					}
@@ -233,10 +233,10 @@ public class HudHandling : MonoBehaviour {
 				UIMenu newMenu=UIMenuManager.GetInstance().GetMenu("weaponTryNewDlg");
 				if(newMenu)
 				{
-					WeaponTryRecHandler weaponRecHander=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
-					if(weaponRecHander)
+					WeaponTryRecHandler weaponRecHandler=newMenu.gameObject.GetComponent<WeaponTryRecHandler>();
+					if(weaponRecHandler)
 					{
-						weaponRecHander.InitAllData(0,2,nNewIndex,recommendItem,this);
+						weaponRecHandler.InitAllData(0,2,nNewIndex,recommendItem,this);
 						InfoMessage.GetInstance().Hide();
 					}
 				}

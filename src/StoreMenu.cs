@@ -59,7 +59,7 @@ public class StoreMenu : MonoBehaviour
 			// happens until FreeMenu.
 			if( storeItems != null )
 			{
-				categoryItems = GetCategotyItems();
+				categoryItems = GetCategoryItems();
 				storeItemsList = new List<StoreMenuItem>(categoryItems.Count);
 	            if ( async == true )
 	            {
@@ -79,7 +79,7 @@ public class StoreMenu : MonoBehaviour
         }
     }
 	
-	private List<StoreItem> GetCategotyItems()
+	private List<StoreItem> GetCategoryItems()
 	{
 		List<StoreItem> tempStoreItemsList = new List<StoreItem>(storeItems.Length);
 		for( int itemsIndex = 0; itemsIndex < storeItems.Length; itemsIndex++ )
@@ -121,33 +121,33 @@ public class StoreMenu : MonoBehaviour
 	/// <summary>
     /// Transitions to this store with a loading screen.
     /// </summary>
-    public void LoadMenuAsync(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions tranitionOption)
+    public void LoadMenuAsync(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions transitionOption)
     {
-        uiManager.StartCoroutine(LoadMenu(stackOption, tranitionOption, null));
+        uiManager.StartCoroutine(LoadMenu(stackOption, transitionOption, null));
     }
 
     /// <summary>
     /// Transitions to this store with a loading screen and focus on a specific store item.
     /// </summary>
     /// <param name="newFocusItem">The new store item to focus on when loading</param>
-    public void LoadMenuAsync(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions tranitionOption, StoreItem newFocusItem)
+    public void LoadMenuAsync(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions transitionOption, StoreItem newFocusItem)
     {
-        uiManager.StartCoroutine(LoadMenu(stackOption, tranitionOption, newFocusItem));
+        uiManager.StartCoroutine(LoadMenu(stackOption, transitionOption, newFocusItem));
     }
 	
     /// <summary>
     /// Transitions to the targeted store with the loading screen and focus on a specific store item.
     /// </summary>
-    public static void LoadMenuAsyncStatic(UIMenu menu, UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions tranitionOption)
+    public static void LoadMenuAsyncStatic(UIMenu menu, UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions transitionOption)
     {
-        LoadMenuAsyncStatic(menu, stackOption, tranitionOption, null);
+        LoadMenuAsyncStatic(menu, stackOption, transitionOption, null);
     }
     
     /// <summary>
     /// Transitions to the targeted store with the loading screen and focus on a specific store item.
     /// </summary>
     /// <param name="newFocusItem">The new store item to focus on when loading.</param>
-    public static void LoadMenuAsyncStatic(UIMenu menu, UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions tranitionOption, StoreItem newFocusItem)
+    public static void LoadMenuAsyncStatic(UIMenu menu, UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions transitionOption, StoreItem newFocusItem)
     {
         // The lookup is by menu name, so the passed menu may differ from the registered instance
         // that is actually used.
@@ -157,19 +157,19 @@ public class StoreMenu : MonoBehaviour
             var store = uiMenu.GetComponent<StoreMenu>();
             if (store != null)
             {
-                store.LoadMenuAsync(stackOption, tranitionOption, newFocusItem);
+                store.LoadMenuAsync(stackOption, transitionOption, newFocusItem);
             }
         }
     }
     
     // Transitions to this store and updates the items inside it, with the option to show a loading screen at the start.
-    private IEnumerator LoadMenu(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions tranitionOption, StoreItem newFocusItem)
+    private IEnumerator LoadMenu(UIMenuManager.StackOptions stackOption, UIMenuManager.TransitionOptions transitionOption, StoreItem newFocusItem)
     {
         // The loading screen appears only on the first load while uninitialised, and only when the
         // test flags enable it.
         if (initialised == false && showLoadingScreen == true)
         {
-            float delay = this.uiManager.TransitionToMenu(loadingMenu, UIMenuManager.TransitionType.Forward, stackOption, tranitionOption);
+            float delay = this.uiManager.TransitionToMenu(loadingMenu, UIMenuManager.TransitionType.Forward, stackOption, transitionOption);
             // Waits out the transition delay in real time, so the wait is unaffected by time
             // scale.
             while (delay > 0.0f)
@@ -189,7 +189,7 @@ public class StoreMenu : MonoBehaviour
         else
         {
 			UpdateStoreItems(); // UpdateStoreItems must be called before the TransitionToMenu call as other scripts require an up-to-date the store before the TransitionToMenu
-			uiManager.TransitionToMenu(this.storeMenu, UIMenuManager.TransitionType.Forward, stackOption, tranitionOption); 
+			uiManager.TransitionToMenu(this.storeMenu, UIMenuManager.TransitionType.Forward, stackOption, transitionOption); 
         }
         
         // It receives a new item to focus on, update the focus item and find and shift over to the new store item.
